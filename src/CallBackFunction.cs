@@ -1,0 +1,7 @@
+using UnityEngine;
+/// <summary>
+/// Has no members, so it carries no state or behaviour.
+/// </summary>
+public class CallBackFunction
+{
+}
