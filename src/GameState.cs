@@ -193,6 +193,7 @@ public class GameState : AState
             {
                 TapArea.SetActive(false);
                 InitGame();
+                StartGame();
                 if (!m_ForbidResurrection)
                 {
                     m_ForbidResurrection = true;
@@ -202,8 +203,7 @@ public class GameState : AState
             return;
         }
 
-        // This branch runs every frame while dead, so the WaitFiveSeconds coroutine is started
-        // again on each of those frames.
+        // This branch runs every frame while dead; m_Finished makes the death handled once.
         if (player.isdead)
         {
 
@@ -218,10 +218,16 @@ public class GameState : AState
 
             Hide_Combo_Fx();
 
-            if (m_ForbidResurrection) { FailedResurrection(); }
-            else
+            if (!m_Finished)
             {
-                StartCoroutine(WaitFiveSeconds());
+                m_Finished = true;
+                // Ends this game's wave, prop and coin loops; a revive starts them again.
+                StopAllCoroutines();
+                if (m_ForbidResurrection) { FailedResurrection(); }
+                else
+                {
+                    StartCoroutine(WaitFiveSeconds());
+                }
             }
         }
         else
@@ -321,6 +327,7 @@ public class GameState : AState
         scoreText.gameObject.SetActive(true);
         DeathPopup.SetActive(false);
         player.isdead = false;
+        m_Finished = false;
         player.GetComponent<Animator>().SetBool("Isdead", false);
         m_EnemyNum = 0;
 
@@ -397,7 +404,7 @@ public class GameState : AState
         yield return new WaitForSeconds(animtime);//
         if(!m_HasReBorn) DeathPopup.SetActive(true);
         yield return new WaitForSeconds(5f);//等5秒后失败
-        if(!m_HasReBorn) FailedResurrection();
+        if(DeathPopup.activeSelf) FailedResurrection();
     }
 
 

@@ -179,7 +179,10 @@ public class YoMob : MonoBehaviour
     public void ShowAd_GameOver()
     {
         bool isNoAd = System.Boolean.Parse(PlayerPrefs.GetString("noAd", System.Boolean.TrueString));
-        
+        if (isNoAd && TGSDK.CouldShowAd(sceneid_GameOver))
+        {
+            TGSDK.ShowAd(sceneid_GameOver);
+        }
     }
 
     public void ShowLoadingAD()
