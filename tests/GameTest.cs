@@ -78,11 +78,12 @@ public abstract class GameTest : IDisposable
         Do("hold", "wait 0.5", "hold Alpha1", "release");
     }
 
-    /// <summary>An enemy of the scene's prefab for the kind, placed where the shield is now.</summary>
+    /// <summary>An enemy of the scene's prefab for the kind, placed where the shield is after the next physics step.</summary>
     protected static GameObject EnemyAtShield(EnemyAbs.MoveMode kind = EnemyAbs.MoveMode.Straight)
     {
         var prefab = GameState.instance.EnemyPrefabs[(int)kind];
-        var enemy = UnityEngine.Object.Instantiate(prefab, shield.transform.position, Quaternion.identity);
+        Vector3 next = shield.transform.position + (Vector3)(shield.GetComponent<Rigidbody2D>().velocity * Time.fixedDeltaTime);
+        var enemy = UnityEngine.Object.Instantiate(prefab, next, Quaternion.identity);
         enemy.transform.SetParent(GameState.instance.EnemyParent.transform);
         GameState.instance.EnemyNum++;
         return enemy;
