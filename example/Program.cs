@@ -44,7 +44,12 @@ public static class Program
             case "release" when w.Length > 1: Input.SetKey(Enum.Parse<KeyCode>(w[1]), false); Engine.Frame(); break;
             case "hold": Input.SetMouseButton(0, true); Engine.Frame(); break;
             case "release": Input.SetMouseButton(0, false); Engine.Frame(); break;
-            case "click": Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0); Engine.Frame(); break;
+            case "click":
+                // A click takes two frames, as a tap does; a scene it loads has started by the second.
+                Click(w[1], w.Length > 2 ? int.Parse(w[2]) : 0);
+                Engine.Frame();
+                Engine.Frame();
+                break;
             default: throw new ArgumentException("unknown command " + w[0]);
         }
     }
