@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
@@ -205,10 +206,10 @@ public class TObjPool<T> where T : class, new()
             {
                 m_ActivedGameObj.Remove(obj);
             }
-            else if (m_InactivedGameObj.Count > 0)
+            else if (m_InactivedGameObj.Contains(obj))
             {
                 //出队列
-                m_InactivedGameObj.Dequeue();
+                m_InactivedGameObj = new Queue<T>(m_InactivedGameObj.Where(x => x != obj));
             }
 
             if (preDestory != null)
