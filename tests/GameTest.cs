@@ -21,8 +21,7 @@ public abstract class GameTest : IDisposable
         Util.isBackFromStore = false;
         StartGameTrig.ResetHitnum(0);
         ADTimer.ADtimer = 0;
-        // The store controller is static in GooglePlayPay, as it is in the game; each test starts a new store.
-        typeof(GooglePlayPay).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        NewStore();
         UnityEngine.Random.InitState(7);
         Scenes.Register(dir);
         if (start)
@@ -31,6 +30,10 @@ public abstract class GameTest : IDisposable
             Engine.Frame();
         }
     }
+
+    /// <summary>The store controller is static in GooglePlayPay, as it is in the game; this lets the next start make a new store.</summary>
+    protected static void NewStore() =>
+        typeof(GooglePlayPay).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
     public void Dispose()
     {

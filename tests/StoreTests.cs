@@ -103,7 +103,7 @@ public class StoreTests : GameTest
     public void J16_OfflineTheStoreDoesNotStart()
     {
         Engine.Reset();
-        typeof(GooglePlayPay).GetField("m_StoreController", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        NewStore();
         Application.internetReachability = NetworkReachability.NotReachable;
         Engine.Start(0);
         string log = Log(() => Do("wait 0.1", "click pay"));

@@ -105,7 +105,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
         public void SetTrigger(string name) => triggers.Add(name);
-        public bool IsTriggered(string name) => triggers.Contains(name);
         public void Play(string stateName) => playing = stateName;
     }
 

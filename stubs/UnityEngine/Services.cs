@@ -143,10 +143,7 @@ namespace UnityEngine.UI
         public string text = "";
     }
 
-    public class Image : Behaviour
-    {
-        public Sprite sprite;
-    }
+    public class Image : Behaviour { }
 
     public class Slider : Behaviour
     {
