@@ -36,7 +36,7 @@ public class GameGuide : AState
         {
             manager.SwitchState("Loadout");
         }
-        if (Input.GetMouseButton(0))
+        if (Input.GetMouseButtonDown(0))
         {
             StartCoroutine(GameGuideExit());
         }

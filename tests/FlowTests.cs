@@ -38,6 +38,17 @@ public class FlowTests : GameTest
     }
 
     [Fact]
+    public void J2_AHoldOnTheGuideSwitchesToLoadoutOnce()
+    {
+        Do("hold", "wait 0.55");
+        Assert.Equal("Loadout", Top);
+        // A second switch would enter Loadout again and turn the stone back on.
+        Find<Loadout>().LeftTrig.enabled = false;
+        Do("wait 0.5");
+        Assert.False(Find<Loadout>().LeftTrig.enabled);
+    }
+
+    [Fact]
     public void J3_HoldingWidensTheOrbitReleasingNarrowsItAndKeyOneKeepsIt()
     {
         Do("tap", "wait 1");
