@@ -33,10 +33,10 @@ public class ArrowMove : MonoBehaviour
     private Vector3 toVector;
     private Vector2 foldto;
     /// <summary>
-    /// Screen-space centre, set once when the field initializer runs; curve and spiral paths end
-    /// here, so the screen size is fixed at that moment.
+    /// Screen-space centre, set once in Start (Screen may not be read in a field initializer);
+    /// curve and spiral paths end here, so the screen size is fixed at that moment.
     /// </summary>
-    private Vector3 cPointWorld = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+    private Vector3 cPointWorld;
     private Vector3[] path;
     private Vector3 ctlP;
     private Vector3 Sp_ctlPoint1;
@@ -99,6 +99,7 @@ public class ArrowMove : MonoBehaviour
         Hit_Fx_Parent = GameObject.FindGameObjectWithTag(StringManager.Tag_GameView).GetComponent<Transform>();
         body = transform.GetComponent<Rigidbody2D>();
         selfcol = transform.GetComponent<Collider2D>();
+        cPointWorld = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 
         // Curve and spiral paths are built from the spawn position, so they must be set before
         // StatrMove rotates the object and before the first FixedUpdate.
@@ -291,7 +292,7 @@ public class ArrowMove : MonoBehaviour
         }
         else if (foldMoving)
         {
-            float angle = CalculateAngle(foldto, toVector);
+            float angle = CalculateAngle(body.velocity, toVector);
             body.velocity = toVector.normalized * Back_Speed;
             transform.Rotate(0, 0, angle);
         }

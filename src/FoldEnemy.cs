@@ -101,7 +101,7 @@ public class FoldEnemy : EnemyAbs
     public override void StraightMove()
     {
         toVector = shield.GetComponentInChildren<Rigidbody2D>().velocity;
-        float angle = CalculateAngle(foldto, toVector);
+        float angle = CalculateAngle(body.velocity, toVector);
         body.velocity = toVector.normalized * Back_Speed;
         transform.Rotate(0, 0, angle);
     }
