@@ -96,7 +96,7 @@ public class PlayerJson
             string themesjsonStr = JsonMapper.ToJson(themes);
             string scorejsonStr = JsonMapper.ToJson(scoreList);
 			//写入
-            using (FileStream stream = new FileStream(saveFile, FileMode.OpenOrCreate, FileAccess.Write))
+            using (FileStream stream = new FileStream(saveFile, FileMode.Create, FileAccess.Write))
             {
                 using (StreamWriter writer = new StreamWriter(stream))
                 {
